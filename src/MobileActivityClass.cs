@@ -1,0 +1,62 @@
+using System;
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using AndroidX.Fragment.App;
+using Xamarin.Essentials;
+
+namespace FenbeVio
+{
+    public class MobileActivityClass : FragmentActivity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            Window?.SetFlags(WindowManagerFlags.Fullscreen, WindowManagerFlags.Fullscreen);
+            base.OnCreate(savedInstanceState);
+
+            Platform.Init(this, savedInstanceState);
+
+            Statics.Main = this;
+            Statics.VideoPositions.LoadVideoPosition();
+
+            if (Statics.Server == null)
+            {
+                Statics.Server = new HttpServerListener("http://*:8888/");
+                Statics.Server.StartAsync();
+            }
+
+            SetContentView(Resource.Layout.activity_main);
+        }
+        protected override void OnActivityResult(int requestCode, Result resultCode, Android.Content.Intent? data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+
+            try
+            {
+                if (data == null) return;
+                switch (resultCode)
+                {
+                    case Result.Ok:
+
+                        if (data.Action == "org.videolan.vlc.player.result")
+                            Statics.VideoPositions.WriteVideoPositions(requestCode.ToString(),
+                                data.GetLongExtra("extra_position", 0));
+                        break;
+
+                    case Result.Canceled:
+
+                        if (data.Action == "net.gtvbox.vimuhd.result")
+                            Statics.VideoPositions.WriteVideoPositions(requestCode.ToString(),
+                                data.GetIntExtra("position", 0));
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                Statics.Log("Error on MainActivity - OnActivityResult -> " + e.Message);
+            }
+        }
+
+    }
+}
