@@ -1,5 +1,6 @@
 using System;
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
@@ -8,6 +9,8 @@ using Xamarin.Essentials;
 
 namespace FenbeVio
 {
+    [Activity(Exported = true, MainLauncher = false, Theme = "@style/MyUpdateTheme", ScreenOrientation = Android.Content.PM.ScreenOrientation.Landscape)]
+    [IntentFilter(new[] { Intent.ActionMain }, Categories = new[] { Intent.CategoryLauncher })]
     public class MobileActivityClass : FragmentActivity
     {
         protected override void OnCreate(Bundle savedInstanceState)

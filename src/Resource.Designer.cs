@@ -5,6 +5,19 @@ namespace FenbeVio {
 	
 	public partial class Resource {
 		
+		public partial class Animation {
+			
+			// aapt resource value: 0x7f010000
+			public const int fade_in = 2130771968;
+			
+			static Animation() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Animation() {
+			}
+		}
+		
 		public partial class Attribute {
 			
 			static Attribute() {
@@ -34,6 +47,38 @@ namespace FenbeVio {
 			}
 			
 			private Boolean() {
+			}
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f070000
+			public const int film = 2131165184;
+			
+			// aapt resource value: 0x7f070001
+			public const int search_opaque = 2131165185;
+			
+			static Drawable() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7f0b0000
+			public const int activity_details = 2131427328;
+			
+			// aapt resource value: 0x7f0b0001
+			public const int activity_main = 2131427329;
+			
+			static Layout() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
 			}
 		}
 	}

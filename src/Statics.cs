@@ -18,8 +18,6 @@ using static FenbeVio.Movie;
 
 namespace FenbeVio
 {
-    public delegate void HttpServerReceiveData(string data,string name);
-    public delegate void HttpServerStopHandler();
     public static class Statics
     {
         private const string LogFileName = "LogLauncher.txt";
