@@ -52,7 +52,7 @@ public class Movie : Java.Lang.Object
         else ParseMainJson();
     }
 
-    private string GetFullMovieUrl() => $"https://media-content.example/content/{Id}";
+    private string GetFullMovieUrl() => $"{Statics.ContentUrl}/content/{Id}";
 
     private async Task<string> GetMainJson()
     {

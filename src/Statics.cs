@@ -31,6 +31,11 @@ namespace FenbeVio
         public const string VideoPositionsFileName = "movies.pos";
         public const string MainUrl = "https://media-catalog.example";
         /// <summary>
+        /// Base of the content server that holds each movie's metadata; FENBEVIO_CONTENT_URL points it
+        /// at another one.
+        /// </summary>
+        public static readonly string ContentUrl = Environment.GetEnvironmentVariable("FENBEVIO_CONTENT_URL") ?? "https://media-content.example";
+        /// <summary>
         /// Keyed by category key from Categories; shared static state, so callers on different
         /// threads need their own locking.
         /// </summary>
