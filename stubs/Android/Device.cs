@@ -70,11 +70,16 @@ namespace AndroidStub
         public static void Search() => Run(() => Browse().Search());
 
         /// <summary>Presses the shown dialog's button whose label starts with the text; "cancel" dismisses it.</summary>
-        public static void Press(string button) => Run(() => Dialog.Press(button));
+        public static void Press(string button) =>
+            Run(() => (Dialog ?? throw new InvalidOperationException("No dialog is shown")).Press(button));
 
-        /// <summary>The started app finishes and hands the result back to the activity that asked for it.</summary>
-        public static void Return(Result resultCode, Intent data) =>
-            Run(() => _waiting.Result(_requestCode, resultCode, data));
+        /// <summary>The started app finishes and hands the result back, once, to the activity that asked for it.</summary>
+        public static void Return(Result resultCode, Intent data) => Run(() =>
+        {
+            var activity = _waiting ?? throw new InvalidOperationException("No activity waits for a result");
+            _waiting = null;
+            activity.Result(_requestCode, resultCode, data);
+        });
 
         /// <summary>Runs the work on the UI thread and waits for it; its exception is the caller's.</summary>
         public static void Run(Action action)
