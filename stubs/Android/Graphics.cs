@@ -23,13 +23,12 @@ namespace Android.Graphics
 
     public class Bitmap : Java.Lang.Object
     {
+        private readonly byte[] _bytes;
         private readonly string _name;
 
-        internal Bitmap(byte[] bytes, string name) => (Bytes, _name) = (bytes, name);
+        internal Bitmap(byte[] bytes, string name) => (_bytes, _name) = (bytes, name);
 
-        public byte[] Bytes { get; }
-
-        public override string ToString() => _name ?? $"image {Bytes.Length} bytes";
+        public override string ToString() => _name ?? $"image {_bytes.Length} bytes";
     }
 
     public static class BitmapFactory

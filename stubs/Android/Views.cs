@@ -32,12 +32,12 @@ namespace Android.Views
         {
         }
 
+        /// <summary>Nothing is laid out, so the size is not kept.</summary>
         public class LayoutParams : Java.Lang.Object
         {
-            public LayoutParams(int width, int height) => (Width, Height) = (width, height);
-
-            public int Width { get; }
-            public int Height { get; }
+            public LayoutParams(int width, int height)
+            {
+            }
         }
     }
 
@@ -53,9 +53,9 @@ namespace Android.Views
 
     public class Window : Java.Lang.Object
     {
-        public WindowManagerFlags Flags { get; private set; }
+        private WindowManagerFlags _flags;
 
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = Flags & ~mask | flags & mask;
+        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => _flags = _flags & ~mask | flags & mask;
     }
 }
 
