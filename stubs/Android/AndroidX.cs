@@ -2,7 +2,6 @@
 // The browse screen binds its rows' cards through their presenters and is shown as text by AndroidStub.Device.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Android.App;
 using Android.Content;
@@ -107,7 +106,7 @@ namespace AndroidX.Leanback.App
         public const int HeadersEnabled = 1;
 
         private ObjectAdapter _adapter;
-        private readonly List<List<Presenter.ViewHolder>> _cards = new();
+        private readonly List<(ListRow Row, List<Presenter.ViewHolder> Cards)> _rows = new();
         private View.IOnClickListener _searchListener;
         private EventHandler<ItemViewClickedEventArgs> _itemViewClicked;
 
@@ -138,25 +137,25 @@ namespace AndroidX.Leanback.App
             get => _adapter;
             set
             {
-                foreach (var row in _cards.Zip(((ArrayObjectAdapter)_adapter)?.Items.Cast<ListRow>() ?? []))
-                    row.First.ForEach(row.Second.Adapter.Presenter.OnUnbindViewHolder);
+                foreach (var (row, cards) in _rows)
+                    cards.ForEach(row.Adapter.Presenter.OnUnbindViewHolder);
                 _adapter = value;
-                _cards.Clear();
+                _rows.Clear();
                 var parent = new ViewGroup(Activity);
                 var screen = new StringBuilder($"== {Title} ==  badge {BadgeDrawable}  brand #{BrandColor:X8}  search #{SearchAffordanceColor:X8}\n");
                 foreach (ListRow row in ((ArrayObjectAdapter)value).Items)
                 {
                     var cards = new List<Presenter.ViewHolder>();
-                    screen.Append($"{_cards.Count + 1}. {row.HeaderItem.Name}\n");
+                    screen.Append($"{_rows.Count + 1}. {row.HeaderItem.Name}\n");
                     foreach (var item in row.Adapter.Items)
                     {
                         var holder = row.Adapter.Presenter.OnCreateViewHolder(parent);
                         row.Adapter.Presenter.OnBindViewHolder(holder, item);
                         cards.Add(holder);
                         var card = (ImageCardView)holder.View;
-                        screen.Append($"   {_cards.Count + 1}.{cards.Count}  {card.TitleText} | {card.ContentText} | {card.MainImage}\n");
+                        screen.Append($"   {_rows.Count + 1}.{cards.Count}  {card.TitleText} | {card.ContentText} | {card.MainImage}\n");
                     }
-                    _cards.Add(cards);
+                    _rows.Add((row, cards));
                 }
                 Device.Draw(screen.ToString());
             }
@@ -164,8 +163,8 @@ namespace AndroidX.Leanback.App
 
         internal void Click(int row, int column)
         {
-            var listRow = (ListRow)((ArrayObjectAdapter)_adapter).Items[row - 1];
-            OnItemViewClickedListener?.OnItemClicked(_cards[row - 1][column - 1], listRow.Adapter.Items[column - 1], null, listRow);
+            var (listRow, cards) = _rows[row - 1];
+            OnItemViewClickedListener?.OnItemClicked(cards[column - 1], listRow.Adapter.Items[column - 1], null, listRow);
         }
 
         internal void Search() => _searchListener?.OnClick(new View(Activity) { Name = "search" });
