@@ -121,27 +121,30 @@ namespace FenbeVio
                     _mRowsAdapter = new ArrayObjectAdapter(new ListRowPresenter());
 
 
-                    if (Statics.Movies is not null && Statics.Movies.Count > 0)
+                    lock (Statics.Movies)
                     {
-                        foreach (var entry in Statics.Movies)
+                        if (Statics.Movies is not null && Statics.Movies.Count > 0)
                         {
-                            if (entry.Key == null || entry.Value == null) continue;
-
-                            var listRowAdapter = new ArrayObjectAdapter(new GridItemPresenter());
-
-                            var header =
-                                new HeaderItem(
-                                    $"Device №{Array.IndexOf(Statics.Movies.ToArray(), entry) + 1}");
-
-                            foreach (var item in entry.Value)
+                            foreach (var entry in Statics.Movies)
                             {
-                                listRowAdapter.Add(item);
+                                if (entry.Key == null || entry.Value == null) continue;
+
+                                var listRowAdapter = new ArrayObjectAdapter(new GridItemPresenter());
+
+                                var header =
+                                    new HeaderItem(
+                                        $"Device №{Array.IndexOf(Statics.Movies.ToArray(), entry) + 1}");
+
+                                foreach (var item in entry.Value)
+                                {
+                                    listRowAdapter.Add(item);
+                                }
+
+                                _mRowsAdapter.Add(Array.IndexOf(Statics.Movies.ToArray(), entry),
+                                    new ListRow(header, listRowAdapter));
                             }
 
-                            _mRowsAdapter.Add(Array.IndexOf(Statics.Movies.ToArray(), entry),
-                                new ListRow(header, listRowAdapter));
                         }
-
                     }
 
                     // Tutorial
@@ -190,7 +193,10 @@ namespace FenbeVio
         {
             v.StartAnimation(AnimationUtils.LoadAnimation(Application.Context, Resource.Animation.fade_in));
 
-            Statics.Movies?.Clear();
+            lock (Statics.Movies)
+            {
+                Statics.Movies?.Clear();
+            }
 
             Statics.ShowToast(RequireContext(), "Searching devices ....");
 

@@ -145,13 +145,16 @@ public class Movie : Java.Lang.Object
             try
             {
                 Movie movie = null;
-                foreach (var keyValuePair in Statics.Movies)
+                lock (Statics.Movies)
                 {
-                    var movies = keyValuePair.Value.ToArray();
-                    movie = movies.FirstOrDefault(x => x.Id == id);
-                    if (movie is not null) 
+                    foreach (var keyValuePair in Statics.Movies)
                     {
-                        break;
+                        var movies = keyValuePair.Value.ToArray();
+                        movie = movies.FirstOrDefault(x => x.Id == id);
+                        if (movie is not null) 
+                        {
+                            break;
+                        }
                     }
                 }
                 if (movie == null) return -1;
@@ -235,12 +238,15 @@ public class Movie : Java.Lang.Object
                 // Stale entries are pruned before the write, so the saved file never holds them.
                 DeleteOldPositionsListItems();
                 Movie movie = null;
-                foreach (var keyValuePair in Statics.Movies)
+                lock (Statics.Movies)
                 {
-                    movie = keyValuePair.Value.ToArray().FirstOrDefault(x => x.Id == id);
-                    if (movie is not null)
+                    foreach (var keyValuePair in Statics.Movies)
                     {
-                        break;
+                        movie = keyValuePair.Value.ToArray().FirstOrDefault(x => x.Id == id);
+                        if (movie is not null)
+                        {
+                            break;
+                        }
                     }
                 }
                 // A position is only stored for a movie present in Statics.Movies, because its
