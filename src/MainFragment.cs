@@ -234,7 +234,7 @@ namespace FenbeVio
                         new BitmapDrawable(imageCardView.Context?.Resources, movie.Image),
                         false);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     Statics.Log("Error on MainFragment - OnBindViewHolder -> " + e.Message);
                 }

@@ -28,6 +28,16 @@ namespace FenbeVio.Tests
         }
 
         [Fact]
+        public void CardOfACategoryNotListedIsLoggedAndTheRestStillShow()
+        {
+            Assert.Equal("Thanks", App.Post("{\"301\": [\"Старый маяк\", \"http://10.77.0.3:8080/301.mkv\", \"\"], " +
+                "\"202\": [\"Тихая гавань / 2020\", \"http://10.77.0.3:8080/202.mkv\", \"\"]}"));
+            var log = Path.Combine(App.Files, "LogLauncher.txt");
+            App.WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("Error on MainFragment - OnBindViewHolder")
+                && Device.Screen.Contains("1.2  Зарубежные сериалы | Тихая гавань | film") && Device.Screen.Contains("2. Tutorial"));
+        }
+
+        [Fact]
         public void BodyThatCannotBeTakenGetsSomethingWrongAndALogLine()
         {
             Assert.Equal("Something wrong!", App.Post("not json"));
