@@ -120,7 +120,7 @@ namespace FenbeVio
                     return;
                 }
                 IPEndPoint ep = new IPEndPoint(localBroadcast.LBroadcast, port);
-                Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                using Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 // Without the Broadcast option the send to a broadcast address is refused by the
                 // socket.
                 s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
