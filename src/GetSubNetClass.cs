@@ -56,7 +56,7 @@ namespace FenbeVio
         private uint SubnetSize { get; }
         public IEnumerable<IPAddress> GetAllAddresses()
         {
-            for (uint i = 0; i < SubnetSize - 1; ++i)
+            for (uint i = 1; i < SubnetSize; ++i)
             {
                 var addressCandidateUint = SubnetBaseAddressUint + i;
                 yield return new IPAddress(BitConverter.GetBytes(addressCandidateUint).Reverse().ToArray());
