@@ -38,8 +38,8 @@ namespace FenbeVio
         {
             try
             {
-                var context = ContextCompat.GetMainExecutor(this);
-                context.Execute((Java.Lang.IRunnable)new Java.Lang.Runnable(() =>
+                var executor = ContextCompat.GetMainExecutor(this);
+                executor.Execute((Java.Lang.IRunnable)new Java.Lang.Runnable(() =>
                 {
                     SupportFragmentManager.BeginTransaction().Attach(SupportFragmentManager.Fragments[0]).Commit();
                 }));

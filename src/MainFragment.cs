@@ -115,8 +115,8 @@ namespace FenbeVio
         {
             try
             {
-                var context = ContextCompat.GetMainExecutor(Statics.Main);
-                context.Execute(new Runnable(() =>
+                var executor = ContextCompat.GetMainExecutor(Statics.Main);
+                executor.Execute(new Runnable(() =>
                 {
                     _mRowsAdapter = new ArrayObjectAdapter(new ListRowPresenter());
 
@@ -150,12 +150,12 @@ namespace FenbeVio
                     // Tutorial
                     var tutMovie = new Movie("-100", new List<string>() { "Tutorial", "", "" }, this);
 
-                    HeaderItem cheeseHeader = new ("Tutorial");
+                    HeaderItem tutorialHeader = new ("Tutorial");
 
-                    ArrayObjectAdapter cheeseRowAdapter = new(new GridItemPresenter());
-                    cheeseRowAdapter.Add(tutMovie);
+                    ArrayObjectAdapter tutorialRowAdapter = new(new GridItemPresenter());
+                    tutorialRowAdapter.Add(tutMovie);
 
-                    _mRowsAdapter.Add(new ListRow(cheeseHeader, cheeseRowAdapter));
+                    _mRowsAdapter.Add(new ListRow(tutorialHeader, tutorialRowAdapter));
 
                     Adapter = _mRowsAdapter;
                 }));

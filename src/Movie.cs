@@ -81,11 +81,11 @@ public class Movie : Java.Lang.Object
             if (res == string.Empty) return;
 
             var stringContent = new StringContent(res);
-            var con = await stringContent.ReadFromJsonAsync<Dictionary<string, Dictionary<string, string>>>();
+            var metadata = await stringContent.ReadFromJsonAsync<Dictionary<string, Dictionary<string, string>>>();
 
             // Each value is expected to hold "Name" and "Category" keys. With several values, the
             // last one wins.
-            foreach (var value in con?.Values)
+            foreach (var value in metadata?.Values)
             {
                 Name = value["Name"];
                 Category = value["Category"];
@@ -162,10 +162,10 @@ public class Movie : Java.Lang.Object
                 // An entry matches only if Id, Name, VideoName and Category are all equal. If the
                 // server later reports a different name or category, the stored position is no
                 // longer found.
-                var formatted = Statics.VideoPositions.VideoPositionsList
+                var matches = Statics.VideoPositions.VideoPositionsList
                     .Where(item => item.Id == id && item.Name == movie.Name && item.VideoName == movie.VideoName && item.Category == movie.Category);
 
-                foreach (var it in formatted)
+                foreach (var it in matches)
                 {
                     return it.VideoPosition;
                 }
@@ -184,13 +184,13 @@ public class Movie : Java.Lang.Object
         {
             try
             {
-                var formatted = Statics.VideoPositions.VideoPositionsList
+                var matches = Statics.VideoPositions.VideoPositionsList
                     .Where(item => item.Id == id &&
                                    item.Name == name &&
                                    item.VideoName == videoName &&
                                    item.Category == category);
 
-                foreach (var it in formatted)
+                foreach (var it in matches)
                 {
                     // IndexOf on the array compares the structs by value. It returns the index of
                     // the first entry equal to the match, which is that match's own position in
@@ -297,23 +297,23 @@ public class Movie : Java.Lang.Object
         {
             // Makes sure the list exists even when the file is missing or fails to parse.
             Statics.VideoPositions.VideoPositionsList ??= new List<VideoPositionsStruct>();
-            FileStream streamReader = null;
+            FileStream stream = null;
             try
             {
                 if (File.Exists(_videoPositionsFilePath))
                 {
-                    streamReader = new FileStream(_videoPositionsFilePath, FileMode.Open, FileAccess.Read);
-                    var reader = new StreamReader(streamReader);
+                    stream = new FileStream(_videoPositionsFilePath, FileMode.Open, FileAccess.Read);
+                    var reader = new StreamReader(stream);
                     // Deserializing replaces the shared Statics.VideoPositions instance rather
                     // than filling it. A null result keeps the current instance and its list.
                     Statics.VideoPositions = JsonSerializer.Deserialize<VideoPositions>(reader.ReadToEnd(), JsonOptions) ?? Statics.VideoPositions;
-                    streamReader.Close();
+                    stream.Close();
                 }
             }
             catch (Exception e)
             {
                 Statics.Log("Error on VideoPosition - LoadVideoPosition -> " + e.Message);
-                streamReader?.Close();
+                stream?.Close();
             }
         }
         #endregion
