@@ -45,7 +45,6 @@ namespace FenbeVio
             byte[] subnetMask = pSubnetMask.GetAddressBytes();
             byte[] subnetSizeBytes = subnetMask.Select(b => (byte)(b ^ 255)).ToArray();
             byte[] subnetBaseAddressBytes = address.Zip(subnetMask, (a, m) => (byte)(a & m)).ToArray();
-            var tmp = new IPAddress(subnetBaseAddressBytes);
             SubnetBaseAddressUint = BitConverter.ToUInt32(subnetBaseAddressBytes.Reverse().ToArray(), 0);
             SubnetBroadcastAddress = new IPAddress(address.Zip(subnetSizeBytes,
                 (a, m) => (byte)(a | m)).ToArray());

@@ -39,7 +39,7 @@ namespace FenbeVio
             try
             {
                 var executor = ContextCompat.GetMainExecutor(this);
-                executor.Execute((Java.Lang.IRunnable)new Java.Lang.Runnable(() =>
+                executor.Execute(new Java.Lang.Runnable(() =>
                 {
                     SupportFragmentManager.BeginTransaction().Attach(SupportFragmentManager.Fragments[0]).Commit();
                 }));

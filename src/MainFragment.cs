@@ -211,7 +211,7 @@ namespace FenbeVio
             {
                 try
                 {
-                    var movie = ((Movie)item);
+                    var movie = (Movie)item;
 
 
                     var imageCardView = (ImageCardView)viewHolder.View;

@@ -58,11 +58,10 @@ public class Movie : Java.Lang.Object
     {
         try
         {
-            var enc = Encoding.UTF8;
             // The metadata file is named after the id inside the movie's own folder, with an 8000
             // timeout.
             var tempBytes = await Statics.GetRequest($"{GetFullMovieUrl()}/{Id}.txt", 8000);
-            return enc.GetString(tempBytes);
+            return Encoding.UTF8.GetString(tempBytes);
         }
         catch (Exception e)
         {

@@ -218,8 +218,7 @@ namespace FenbeVio
                 intent.PutExtra("forceresume", false);
                 // id becomes the request code so the result can be matched to the video; a
                 // non-numeric id throws FormatException, which is not caught here.
-                int i = Convert.ToInt32(id);
-                Main.StartActivityForResult(intent, i);
+                Main.StartActivityForResult(intent, Convert.ToInt32(id));
             }
             catch (ActivityNotFoundException)
             {
@@ -241,8 +240,7 @@ namespace FenbeVio
                 if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) intent.SetComponent(new ComponentName("org.videolan.vlc", "org.videolan.vlc.gui.video.VideoPlayerActivity"));
                 if (position > 0) intent.PutExtra("position", position);
                 intent.PutExtra("from_start", false);
-                int i = Convert.ToInt32(id);
-                Main.StartActivityForResult(intent, i);
+                Main.StartActivityForResult(intent, Convert.ToInt32(id));
             }
             catch (ActivityNotFoundException)
             {
