@@ -123,7 +123,7 @@ public class Movie : Java.Lang.Object
         /// needs IncludeFields to read or write them.
         /// </summary>
         private static readonly JsonSerializerOptions JsonOptions = new() { IncludeFields = true };
-        private string _videoPositionsFilePath = Path.Combine(Statics.SdPath, "movies.pos");
+        private string _videoPositionsFilePath = Path.Combine(Statics.SdPath, Statics.VideoPositionsFileName);
         public List<VideoPositionsStruct> VideoPositionsList;
 
         public VideoPositions() => VideoPositionsList = new List<VideoPositionsStruct>();
